@@ -219,10 +219,10 @@ namespace ARSWrapper
 		/// Suppresses finalization and then runs the finalizer directly, so the finalizer's cleanup
 		/// still happens once here.
 		/// </summary>
-		public void __dtor()
+		public unsafe void __dtor()
 		{
 			GC.SuppressFinalize(this);
-			Finalize();
+			Module.Destroy(Cars, 1u);
 		}
 
 		/// <summary>
