@@ -569,7 +569,7 @@ internal partial class Module
 		}
 		// Each item of the entry list (20 bytes) starts with the entry's id list (12 bytes).
 		uint count = *(uint*)&entries;
-		byte* idLists = (byte*)malloc(count * 12u + 12u);
+		byte* idLists = (byte*)malloc(count * 12u);
 		for (uint index = 0u; index < count; index++)
 		{
 			*(AREntryIdList*)(idLists + 12 * index) = *(AREntryIdList*)(*(byte**)((byte*)&entries + 4) + 20 * index);
@@ -764,7 +764,8 @@ internal partial class Module
 	/// </summary>
 	public static unsafe int SetAttachment(ARSconnect* session, string schemaName, string requestID, string fieldName, string filename)
 	{
-		if (ReadFields(session, schemaName) == 0 || FieldIndex(session, fieldName) < 0)
+		int fieldId;
+		if (ReadFields(session, schemaName) == 0 || (fieldId = GetFieldId(session, fieldName)) < 0)
 		{
 			return 0;
 		}
@@ -789,7 +790,7 @@ internal partial class Module
 		*(sbyte**)(attachment + 20) = file;
 		// A list of one field value: the field's id, data type 11 and the attachment.
 		byte* value = stackalloc byte[16];
-		*(int*)value = GetFieldId(session, fieldName);
+		*(int*)value = fieldId;
 		*(int*)(value + 4) = 11;
 		*(byte**)(value + 8) = attachment;
 		ARFieldValueList values;

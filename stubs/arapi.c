@@ -315,7 +315,7 @@ int ARGetMultipleEntries(ARControlStruct *c, char *schema, AREntryIdListList *id
     return 2;
   }
   n = sqlite3_column_count(st);
-  out->valueListList = calloc(ids->numItems + 1, sizeof(ARFieldValueList));
+  out->valueListList = calloc(ids->numItems, sizeof(ARFieldValueList));
   for (i = 0; i < ids->numItems; i++) {
     sqlite3_reset(st);
     sqlite3_bind_int64(st, 1, atoll(ids->entryIdList[i].entryIdList[0]));
