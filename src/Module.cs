@@ -615,18 +615,27 @@ internal partial class Module
 	}
 
 	/// <summary>
+	/// Returns the row at the cursor (a list of 12 bytes) of the result list at offset, or null
+	/// when the cursor is past its end.
+	/// </summary>
+	private static unsafe byte* CurrentRow(ARSconnect* session, int offset)
+	{
+		uint row = *(uint*)((byte*)session + 816);
+		return row < *(uint*)((byte*)session + offset) ? *(byte**)((byte*)session + offset + 4) + 12 * row : null;
+	}
+
+	/// <summary>
 	/// Returns the value of the named field in the current row of the last query, or "".
 	/// </summary>
 	public static unsafe string GetFieldValue(ARSconnect* session, string fieldName)
 	{
 		int id = GetFieldId(session, fieldName);
-		uint row = *(uint*)((byte*)session + 816);
-		if (id < 0 || row >= *(uint*)((byte*)session + 464))
+		byte* list = CurrentRow(session, 464);
+		if (id < 0 || list == null)
 		{
 			return "";
 		}
 		// A row is a field value list; each field value is its id and a value, 16 bytes.
-		byte* list = *(byte**)((byte*)session + 468) + 12 * row;
 		byte* item = *(byte**)(list + 4);
 		for (uint index = 0u; index < *(uint*)list; index++, item += 16)
 		{
@@ -656,13 +665,8 @@ internal partial class Module
 	/// </summary>
 	public static unsafe string GetSqlColumn(ARSconnect* session, int column)
 	{
-		uint row = *(uint*)((byte*)session + 816);
-		if (row >= *(uint*)((byte*)session + 484))
-		{
-			return "";
-		}
-		byte* list = *(byte**)((byte*)session + 488) + 12 * row;
-		return (uint)column < *(uint*)list ? ValueText(*(byte**)(list + 4) + 12 * column) : "";
+		byte* list = CurrentRow(session, 484);
+		return list != null && (uint)column < *(uint*)list ? ValueText(*(byte**)(list + 4) + 12 * column) : "";
 	}
 
 	/// <summary>
