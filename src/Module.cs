@@ -214,7 +214,6 @@ internal partial class Module
 	/// be set by its own initialization call, because only these offsets are written here. The
 	/// order of the writes has no effect, since each one targets a separate 4-byte slot.
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public static unsafe ARSconnect* InitializeState(ARSconnect* session)
 	{
 		*(int*)((byte*)session + 436) = 0;
@@ -300,7 +299,6 @@ internal partial class Module
 	/// </summary>
 	public static unsafe int RunQuery(ARSconnect* session, string schema, string qualifier)
 	{
-		// default arguments:
 		return RunQuery(session, schema, qualifier, 0);
 	}
 
