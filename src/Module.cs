@@ -277,14 +277,14 @@ internal partial class Module
 	/// </summary>
 	public static unsafe int CountSchemas(ARSconnect* session)
 	{
-		ARSconnect* schemaList;
+		ARNameList* schemaList;
 		
 		// The name list at offset 772 stays in the session block, so GetSchemaName can index it
 		// after this call returns. Each call overwrites it.
-		schemaList = (ARSconnect*)((byte*)session + 772);
+		schemaList = (ARNameList*)((byte*)session + 772);
 		// The arguments 0, 1024u and the null pointers are passed to the library unchanged. The
 		// only outputs taken are the name list and the status list.
-		if ((int)ARGetListSchema((ARControlStruct*)session, 0, 1024u, (sbyte*)null, (ARInternalIdList*)null, (ARNameList*)schemaList, (ARStatusList*)((byte*)session + 412)) > 1)
+		if (ARGetListSchema((ARControlStruct*)session, 0, 1024u, null, null, schemaList, (ARStatusList*)((byte*)session + 412)) > 1)
 		{
 			return 0;
 		}
